@@ -806,7 +806,7 @@ namespace TellaVio.TimerSwitchOff
             object ms = new process(program_close);
             string mes = message;
             List<process> lp = process_start.Select(s => new process(s)).OrderBy(o => o.sortName).ToList();
-            List<object> li = lp.Select(s => s).ToList();
+            List<object> li = lp.Select(s => (object)s).ToList();
 
             if (Input.InputListBox(caption, "", li, ref ms, "Name") == DialogResult.OK)
             {
