@@ -159,7 +159,7 @@ namespace TellaVio.TimerSwitchOff
             AddContextItem(caption: t("Resume"), exist_items: false, action: timerResume, default_set: false);
             AddContextItem(caption: t("Pause"), exist_items: false, action: timerStop, default_set: false);
             systray.ContextMenu.MenuItems.Add("-");
-            AddContextItem(caption: t("Select"), default_set: true);
+            AddContextItem(caption: t("Select"), default_set: false);
             systray.ContextMenu.MenuItems.Add("-");
             AddContextItem(caption: t("Indicator"), exist_items: false, action: IndicatorVisible, default_set: false);
             AddContextItem(caption: t("Beep"), exist_items: false, action: BeepActivation, default_set: false);
@@ -231,9 +231,10 @@ namespace TellaVio.TimerSwitchOff
                     action?.Invoke(timeS.ToString() + " " + caption);
                 }, null, null, mi.ToArray());
 
-            if (action == null && action_default != null)
+            if (action == null)
                 ibtn.Click += (s, ev) =>
                 {       //Click
+                    if (action_default == null) return;
                     systray.Icon = new System.Drawing.Icon(GetType(), "_Vertical.ico");
                     timerReload(timeSpanDefaultSeconds);
                     timerTick(action_default, caption);
@@ -350,7 +351,7 @@ namespace TellaVio.TimerSwitchOff
                 timer.Stop();
                 stopwatch.Stop();
                 systray.Icon = new System.Drawing.Icon(GetType(), "_power.ico");
-                Default(caption + " " + Out_time_s + t(" Приостановленно"));
+                Default(caption + " " + Out_time_s + t(" Stay"));
             }
             catch (Exception er)
             {
@@ -369,7 +370,7 @@ namespace TellaVio.TimerSwitchOff
                 timer.Start();
                 stopwatch.Start();
                 systray.Icon = new System.Drawing.Icon(GetType(), "_Vertical.ico");
-                Default(caption + " " + Out_time_s + t(" Продолженно"));
+                Default(caption + " " + Out_time_s + t(" Continue"));
             }
             catch (Exception er)
             {
@@ -388,7 +389,7 @@ namespace TellaVio.TimerSwitchOff
                 timer.Start();
                 stopwatch.Start();
                 systray.Icon = new System.Drawing.Icon(GetType(), "_Vertical.ico");
-                Default(caption + " " + Out_time_s + t(" Продолженно"));
+                Default(caption + " " + Out_time_s + t(" Continue"));
             }
             catch (Exception er)
             {
