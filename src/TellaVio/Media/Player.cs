@@ -21,13 +21,13 @@ namespace TellaVio.Media
         public bool IsPaused { get; private set; }
 
         /// <summary>
-        /// Opens the file and plays it from the start.
+        /// Opens the file and plays it; a newly opened file starts at its beginning.
         /// </summary>
         public void Play(string file)
         {
             player.Open(new Uri(file, UriKind.Absolute));
             IsOpen = true;
-            Play(true);
+            Play(false);
         }
 
         /// <summary>
