@@ -79,6 +79,7 @@ namespace TellaVio.TimerSwitchOff
             win.IsVisibleChanged += (s, e) =>
             {
                 if (win.Visibility != System.Windows.Visibility.Visible) return;
+                terF?.Dispose();
                 terF = new System.Windows.Forms.Timer();
                 terF.Interval = 1000;
                 terF.Enabled = true;
@@ -367,8 +368,9 @@ namespace TellaVio.TimerSwitchOff
                     mediaPlayer.Play(false);
                     return;
                 }
+                timer.Interval = Math.Max(1, (int)Out_time_Span.TotalMilliseconds);
                 timer.Start();
-                stopwatch.Start();
+                stopwatch.Restart();
                 systray.Icon = new System.Drawing.Icon(GetType(), "_Vertical.ico");
                 Default(caption + " " + Out_time_s + t(" Continue"));
             }
@@ -510,15 +512,15 @@ namespace TellaVio.TimerSwitchOff
 
                                 File.Move(f, newname);
                             }
-                            catch { }
+                            catch { Default("Error Move !!!", ToolTipIcon.Error); }
                         }
                         else if (Directory.Exists(f))
                         {
                             try
                             {
-                                Directory.Move(f, DirectoryPath);
+                                Directory.Move(f, Path.Combine(DirectoryPath, Path.GetFileName(f)));
                             }
-                            catch { }
+                            catch { Default("Error Move !!!", ToolTipIcon.Error); }
                         }
                     });
 
@@ -541,15 +543,15 @@ namespace TellaVio.TimerSwitchOff
 
                         File.Copy(f, newname);
                     }
-                    catch { }
+                    catch { Default("Error Copy !!!", ToolTipIcon.Error); }
                 }
                 else if (Directory.Exists(f))
                 {
                     try
                     {
-                        CopyDir(f, DirectoryPath);
+                        CopyDir(f, Path.Combine(DirectoryPath, Path.GetFileName(f)));
                     }
-                    catch { }
+                    catch { Default("Error Copy !!!", ToolTipIcon.Error); }
                 }
             });
         }
@@ -786,7 +788,7 @@ namespace TellaVio.TimerSwitchOff
                 }
                 else
                 {
-                    tt = new DateTime(DateTime.Now.Year, DateTime.Now.Month, (int)Math.Floor(tsp.TotalDays), tsp.Hours, tsp.Minutes, tsp.Seconds);
+                    tt = new DateTime(DateTime.Now.Year, DateTime.Now.Month, 1).Add(tsp).AddDays(-1);
                 }
 
                 if (DateTime.Now > tt)

@@ -26,7 +26,7 @@ namespace TellaVio.TimerSwitchOff
             MouseUp += (obj, arg) =>
             {
                 var timer = new DispatcherTimer();
-                timer.Interval = new TimeSpan(30000);
+                timer.Interval = TimeSpan.FromMilliseconds(30000);
                 timer.Tick += (o, a) =>
                 {
                     Close();

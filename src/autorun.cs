@@ -33,11 +33,14 @@ namespace TellaVio.TimerSwitchOff
                 {
                     reg.DeleteValue(name);
                 }
-                reg.Close();
             }
             catch
             {
                 return false;
+            }
+            finally
+            {
+                reg.Close();
             }
             return true;
         }

@@ -74,6 +74,7 @@ namespace TellaVio.client
 
             DialogResult dialogResult = form.ShowDialog();
             value = textBox.Text;
+            form.Dispose();
             return dialogResult;
         }
 
@@ -112,9 +113,6 @@ namespace TellaVio.client
 
             form.Text = title;
             label.Text = promptText;
-            // IndexOf compares with Equals. A value that is absent or null gives -1, which leaves
-            // nothing selected.
-            comboBox.SelectedIndex = combobox_objects.IndexOf(value);
             buttonOk.Text = TellaVio.TimerSwitchOff.App.t("OK");
             buttonCancel.Text = TellaVio.TimerSwitchOff.App.t("Cancel");
 
@@ -133,6 +131,10 @@ namespace TellaVio.client
 
             form.ClientSize = new Size(396, 107);
             form.Controls.AddRange(new Control[] { label, comboBox, buttonOk, buttonCancel });
+            // The items exist only once the form gives the combo box its binding context.
+            // SelectedItem compares with Equals. An absent value leaves the first item selected,
+            // and null leaves nothing selected.
+            comboBox.SelectedItem = value;
             // As in InputBox, the width is never under 300 and grows for a long prompt, and the
             // anchored combo box and buttons follow.
             form.ClientSize = new Size(Math.Max(300, label.Right + 10), form.ClientSize.Height);
@@ -145,6 +147,7 @@ namespace TellaVio.client
 
             DialogResult dialogResult = form.ShowDialog();
             value = comboBox.SelectedValue;
+            form.Dispose();
             return dialogResult;
         }
 
@@ -182,15 +185,14 @@ namespace TellaVio.client
 
             form.Text = title;
             label.Text = promptText;
-            listbox.SelectedIndex = combobox_objects.IndexOf(value);
             buttonOk.Text = TellaVio.TimerSwitchOff.App.t("OK");
             buttonCancel.Text = TellaVio.TimerSwitchOff.App.t("Cancel");
 
             buttonOk.DialogResult = DialogResult.OK;
             buttonCancel.DialogResult = DialogResult.Cancel;
 
-            label.SetBounds(12, 76, 200, 13);
-            listbox.SetBounds(12,2, 472, 170);
+            label.SetBounds(12, 2, 200, 13);
+            listbox.SetBounds(12, 18, 472, 154);
             buttonOk.SetBounds(328, 172, 75, 23);
             buttonCancel.SetBounds(409, 172, 75, 23);
 
@@ -204,6 +206,8 @@ namespace TellaVio.client
 
             form.ClientSize = new Size(496, 207);
             form.Controls.AddRange(new Control[] { listbox, buttonOk, buttonCancel ,label});
+            // Selected as in InputComboBox, once the list has its items.
+            listbox.SelectedItem = value;
             // The base width of 496 becomes 407 unless the label's right edge plus 10 is larger,
             // e.g. a label ending at 450 gives 460. The list's width shrinks or grows by the same
             // amount as the form.
@@ -217,6 +221,7 @@ namespace TellaVio.client
 
             DialogResult dialogResult = form.ShowDialog();
             value = listbox.SelectedValue;
+            form.Dispose();
             return dialogResult;
         }
 
@@ -227,7 +232,7 @@ namespace TellaVio.client
         /// string, or a string[] when Multiselect is set, so callers must cast according to that
         /// flag.
         /// </summary>
-        public static DialogResult InputFile(ref object filePath,string title= "Открыть файл", string promptText = "Программа", string Filter = "All program file (.exe,.bat,.com)|*.exe;*.bat;*.com|Program file (.exe)|*.exe|Command file (.com)|*.com|Batch file (.bat)|*.bat|All files (*.*)|*.*",string DefaultExt = "" , bool Multiselect = false)
+        public static DialogResult InputFile(ref object filePath,string title= "Открыть файл", string promptText = "Программа", string Filter = "All program file (.exe,.bat,.com)|*.exe;*.bat;*.com|Program file (.exe)|*.exe|Command file (.com)|*.com|Batch file (.bat)|*.bat|All files (*.*)|*.*",string DefaultExt = ".exe" , bool Multiselect = false)
         {
             // Configure open file dialog box
             Microsoft.Win32.OpenFileDialog dlg = new Microsoft.Win32.OpenFileDialog();
@@ -237,11 +242,11 @@ namespace TellaVio.client
             // name that does not exist.
             dlg.CheckFileExists = true;
 
-            // The filter and the .exe default extension apply only to single selection. A
-            // multiselect dialog has no filter, so it lists every file.
+            // The filter and the default extension (.exe unless given) apply only to single
+            // selection. A multiselect dialog has no filter, so it lists every file.
             if (!Multiselect)
             {
-                dlg.DefaultExt = ".exe"; // Default file extension
+                dlg.DefaultExt = DefaultExt; // Default file extension
                 dlg.Filter = Filter; // Filter files by extension
             }
 
@@ -363,11 +368,14 @@ namespace TellaVio.client
 
 
             // Enter walks the boxes from days to hours to minutes and then to the OK button,
-            // selecting each box's text so it can be overwritten.
+            // selecting each box's text so it can be overwritten. In the days and hours boxes
+            // IsInputKey keeps the form's AcceptButton from taking the Enter; in the minutes box
+            // it then presses OK.
             days.PreviewKeyDown += delegate(object o, PreviewKeyDownEventArgs k)
             {
                 if (k.KeyCode == Keys.Return)
                 {
+                    k.IsInputKey = true;
                     hours.Focus();
                     hours.SelectAll();
                 }
@@ -376,6 +384,7 @@ namespace TellaVio.client
             {
                 if (k.KeyCode == Keys.Return)
                 {
+                    k.IsInputKey = true;
                     minutes.Focus();
                     minutes.SelectAll();
                 }
@@ -470,10 +479,12 @@ namespace TellaVio.client
                 int.TryParse(minutes.Text.ToString(), out iMinutes);
 
                 // Totals outside TimeSpan's range make this constructor throw
-                // ArgumentOutOfRangeException, which leaves the method uncaught.
-                timeSpan = new TimeSpan(iDays, iHours, iMinutes, 0);
+                // ArgumentOutOfRangeException; timeSpan then keeps its value and Cancel is returned.
+                try { timeSpan = new TimeSpan(iDays, iHours, iMinutes, 0); }
+                catch (ArgumentOutOfRangeException) { dialogResult = DialogResult.Cancel; }
             }
 
+            form.Dispose();
             return dialogResult;
 
         }
