@@ -12,7 +12,7 @@ namespace TimerSwitchOff.Tests
 
         private static object StartupValue()
         {
-            using (var run = Registry.CurrentUser.OpenSubKey(RunKey)) return run.GetValue("TellaVio_TimeSwitchOff");
+            using (var run = Registry.CurrentUser.OpenSubKey(RunKey)) return run?.GetValue("TellaVio_TimeSwitchOff");
         }
 
         [Fact]
