@@ -86,7 +86,7 @@ namespace TellaVio.TimerSwitchOff
                 terF.Tick += (a, e1) =>
                 {
                     if (win == null) return;
-                    win.message = Out_time_s + " " + curent_event + (action_default != (Action<string>)Computer_BeepPlay ? ": " + text_tooltip : "");
+                    win.message = Out_time_s + " " + curent_event + (action_default != Computer_BeepPlay ? ": " + text_tooltip : "");
                     win.text.Content = win.message;
                     terF.Start();
                 };
@@ -155,7 +155,7 @@ namespace TellaVio.TimerSwitchOff
                     Infinitely = true;
                     prefix = "∞ ";
                 }
-                Default(Out_time_s.ToString() + " " + message);
+                Default(Out_time_s + " " + message);
             });
             AddContextItem(caption: t("Resume"), exist_items: false, action: timerResume, default_set: false);
             AddContextItem(caption: t("Pause"), exist_items: false, action: timerStop, default_set: false);
@@ -257,28 +257,27 @@ namespace TellaVio.TimerSwitchOff
                 if (time_interval == new TimeSpan(10, 0, 0) && !Get_TimeSpan(caption, time_interval)) return;
                 if (time_interval == new TimeSpan(0, 0, 12) && !Get_TimeSpanFromTime(caption)) return;
                 timeSpanDefaultSeconds = Convert.ToInt32(timeSpan.TotalSeconds);
-                if (action == (Action<string>)Computer_MessageShow) 
+                if (action == Computer_MessageShow) 
                 {
                     if (!Get_MessageBox(caption, timeSpan)) return;
                 }
-                else if (action == (Action<string>)Computer_CloseProgram) { if (!Get_Close_Program(caption, timeSpan)) return; }
-                else if (action == (Action<string>)Computer_RunProgram)
+                else if (action == Computer_CloseProgram) { if (!Get_Close_Program(caption, timeSpan)) return; }
+                else if (action == Computer_RunProgram)
                 {
-                    string _caption = caption.Split(' ').First();
-                    if (!Get_OpenProgram(_caption, timeSpan)) return;
+                    if (!Get_OpenProgram(caption.Split(' ').First(), timeSpan)) return;
                 }
-                else if (action == (Action<string>)Computer_MelodyPlay) { if (!Get_MelodyPlay(caption, timeSpan)) return; }
+                else if (action == Computer_MelodyPlay) { if (!Get_MelodyPlay(caption, timeSpan)) return; }
 
-                else if (action == (Action<string>)Computer_FileMove)
+                else if (action == Computer_FileMove)
                 {
                     if (!Get_FileList(caption, timeSpan) || !Get_Directory()) return;
                 }
-                else if (action == (Action<string>)Computer_FileCopy)
+                else if (action == Computer_FileCopy)
                 {
                     if (!Get_FileList(caption, timeSpan) || !Get_Directory()) return;
                 }
-                else if (action == (Action<string>)Computer_FileDelete) { if (!Get_FileList(caption, timeSpan)) return; }
-                else if (action == (Action<string>)Computer_RunString) { if (!Get_MessageBox(t("Run command string"), timeSpan)) return; }
+                else if (action == Computer_FileDelete) { if (!Get_FileList(caption, timeSpan)) return; }
+                else if (action == Computer_RunString) { if (!Get_MessageBox(t("Run command string"), timeSpan)) return; }
                 else if (timeSpan == TimeSpan.Zero) action.Invoke(timeSpan.ToString() + " " + caption);
 
                 Default(timeSpan.ToString() + " " + caption);
@@ -318,19 +317,17 @@ namespace TellaVio.TimerSwitchOff
 
         String strF(TimeSpan time_interval = default(TimeSpan), bool visibleSeconds = false)
         {
-            var vSec = visibleSeconds;
-
             if (time_interval.TotalDays >= 1)
             {
-                return prefix + string.Format(strF3 + (vSec ? " {3} " + second : ""), Math.Floor(time_interval.TotalDays), time_interval.Hours, time_interval.Minutes, time_interval.Seconds);
+                return prefix + string.Format(strF3 + (visibleSeconds ? " {3} " + second : ""), Math.Floor(time_interval.TotalDays), time_interval.Hours, time_interval.Minutes, time_interval.Seconds);
             }
             if (time_interval.TotalHours >= 1)
             {
-                return prefix + string.Format(strF2 + (vSec ? " {2} " + second : ""), time_interval.Hours, time_interval.Minutes, time_interval.Seconds);
+                return prefix + string.Format(strF2 + (visibleSeconds ? " {2} " + second : ""), time_interval.Hours, time_interval.Minutes, time_interval.Seconds);
             }
             if (time_interval.TotalMinutes >= 1)
             {
-                return prefix + string.Format(strF1 + (vSec ? " {1} " + second : ""), time_interval.Minutes, time_interval.Seconds);
+                return prefix + string.Format(strF1 + (visibleSeconds ? " {1} " + second : ""), time_interval.Minutes, time_interval.Seconds);
             }
 
             return prefix + string.Format("{0} " + second, time_interval.Seconds);
@@ -624,7 +621,7 @@ namespace TellaVio.TimerSwitchOff
             {
                 if (string.IsNullOrWhiteSpace(HistoryPath))
                 {
-                    var th = autorun.HystoryValue(true);
+                    autorun.HystoryValue(true);
                     HistoryPath = autorun.HystoryValue();
                     message = string.IsNullOrWhiteSpace(HistoryPath) ? Environment.CurrentDirectory : HistoryPath;
                     Default(t("History") + ": " + t("On"));
@@ -632,7 +629,7 @@ namespace TellaVio.TimerSwitchOff
                 }
                 else
                 {
-                    var th = autorun.HystoryValue(false);
+                    autorun.HystoryValue(false);
                     HistoryPath = autorun.HystoryValue();
                     message = string.IsNullOrWhiteSpace(HistoryPath) ? Environment.CurrentDirectory : HistoryPath;
                     Default(t("History") + ": " + t("Off"));
@@ -856,8 +853,7 @@ namespace TellaVio.TimerSwitchOff
         {
             Process myProcess = Process.GetCurrentProcess();
             if (caption == "") caption = t("RunedCopy");
-            string _pr = myProcess.MainModule.FileName;
-            Process.Start(_pr);
+            Process.Start(myProcess.MainModule.FileName);
             Default(caption);
         }
 

@@ -423,7 +423,6 @@ namespace TellaVio.client
 
 
             form.Size = new System.Drawing.Size(396, 107);
-            System.Windows.Controls.Grid gr = new System.Windows.Controls.Grid();
 
             form.Text = title;
             label.Text = promptText;
@@ -472,11 +471,11 @@ namespace TellaVio.client
                 int iHours = 0;
                 int iMinutes = 0;
 
-                int.TryParse(days.Text.ToString(), out iDays);
+                int.TryParse(days.Text, out iDays);
 
-                int.TryParse(hours.Text.ToString(), out iHours);
+                int.TryParse(hours.Text, out iHours);
 
-                int.TryParse(minutes.Text.ToString(), out iMinutes);
+                int.TryParse(minutes.Text, out iMinutes);
 
                 // Totals outside TimeSpan's range make this constructor throw
                 // ArgumentOutOfRangeException; timeSpan then keeps its value and Cancel is returned.
