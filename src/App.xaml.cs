@@ -29,9 +29,9 @@ namespace TellaVio.TimerSwitchOff
         {
             timeSpan = new TimeSpan(10, 0, 0);
             LoadIcon();
-            HistoryPath = autorun.HystoryValue();
+            HistoryPath = autorun.HistoryValue();
             mediaPlayer = new Media.Player();
-            curent_event = "";
+            current_event = "";
             program_path = "";
             message = t("Time is up");
             text_tooltip = t("TellaVio - Message");
@@ -47,7 +47,7 @@ namespace TellaVio.TimerSwitchOff
         public string Out_time_s => strF(Out_time_Span, true);
         public string title_message => t("Timer ") + Out_time;
         public string text_tooltip { get; set; }
-        public string curent_event { get; set; }
+        public string current_event { get; set; }
         public Action<string> action_default { get; set; }
         public string program_path { get; set; }
         public string strF1 => "{0} " + minute;
@@ -86,7 +86,7 @@ namespace TellaVio.TimerSwitchOff
                 terF.Tick += (a, e1) =>
                 {
                     if (win == null) return;
-                    win.message = Out_time_s + " " + curent_event + (action_default != Computer_BeepPlay ? ": " + text_tooltip : "");
+                    win.message = Out_time_s + " " + current_event + (action_default != Computer_BeepPlay ? ": " + text_tooltip : "");
                     win.text.Content = win.message;
                     terF.Start();
                 };
@@ -102,9 +102,9 @@ namespace TellaVio.TimerSwitchOff
             if (stopwatch.ElapsedMilliseconds >= timer.Interval) stopwatch.Reset();
             if (e.Button == System.Windows.Forms.MouseButtons.Middle)
             {
-                if (timerActive && timer.Interval != 0) timerStop(curent_event);
+                if (timerActive && timer.Interval != 0) timerStop(current_event);
                 else if (mediaPlayer.IsOpen && mediaPlayer.IsPaused && timer.Interval == 0) mediaPlayer.Play(false);
-                else if (timer.Interval != 0) timerResume(curent_event);
+                else if (timer.Interval != 0) timerResume(current_event);
             }
             if (e.Button == System.Windows.Forms.MouseButtons.Left)
             {
@@ -116,7 +116,7 @@ namespace TellaVio.TimerSwitchOff
 
                 ThreadingTimer _ter = new ThreadingTimer((sh) =>
                 {
-                    Default(curent_event + " " + Out_time_s);
+                    Default(current_event + " " + Out_time_s);
                 }, null, 1000, -1);
             }
         }
@@ -217,7 +217,7 @@ namespace TellaVio.TimerSwitchOff
                     mi.Add(menuItem(t("Hibernate"), time_interval, Computer_GyperOff, true, default_set));
                     mi.Add(menuItem(t("Sleep"), time_interval, Computer_Stop, true, default_set));
                     mi.Add(new System.Windows.Forms.MenuItem("-"));
-                    mi.Add(menuItem(t("Shut down"), time_interval, Computer_SwithOff, true, default_set));
+                    mi.Add(menuItem(t("Shut down"), time_interval, Computer_SwitchOff, true, default_set));
                 }
             }
 
@@ -283,7 +283,7 @@ namespace TellaVio.TimerSwitchOff
                 Default(timeSpan.ToString() + " " + caption);
 
                 TimeSpanMessageLog = time_interval;
-                curent_event = caption.Split(' ').First();
+                current_event = caption.Split(' ').First();
                 action_default = action;
                 if (timeSpan != TimeSpan.Zero)
                 {
@@ -414,45 +414,45 @@ namespace TellaVio.TimerSwitchOff
             catch (Exception e) { System.Windows.MessageBox.Show(e.ToString(), "timerReload"); }
         }
 
-        void Computer_SwithOff(string caption)
+        void Computer_SwitchOff(string caption)
         {
             Default(caption);
-            HistrorySet(caption);
+            HistorySet(caption);
             WindowsController.ExitWindows(RestartOptions.ShutDown, true);
         }
         void Computer_Stop(string caption)
         {
-            HistrorySet(caption);
+            HistorySet(caption);
             Default(caption);
             WindowsController.ExitWindows(RestartOptions.Suspend, true);
         }
         void Computer_ExitSystems(string caption)
         {
-            HistrorySet(caption);
+            HistorySet(caption);
             Default(caption);
             WindowsController.ExitWindows(RestartOptions.LogOff, true);
         }
         void Computer_ExitBlocking(string caption)
         {
-            HistrorySet(caption);
+            HistorySet(caption);
             Default(caption);
         }
         void Computer_Restart(string caption)
         {
-            HistrorySet(caption);
+            HistorySet(caption);
             Default(caption);
             WindowsController.ExitWindows(RestartOptions.Reboot, true);
         }
         void Computer_GyperOff(string caption)
         {
-            HistrorySet(caption);
+            HistorySet(caption);
             Default(caption);
             WindowsController.ExitWindows(RestartOptions.Hibernate, true);
         }
         void Computer_MessageShow(string caption)
         {
             Default(caption);
-            HistrorySet(caption);
+            HistorySet(caption);
             System.Windows.MessageBox.Show(message, title_message, MessageBoxButton.OK, MessageBoxImage.Information, MessageBoxResult.None, System.Windows.MessageBoxOptions.DefaultDesktopOnly);
         }
         void Computer_MelodyPlay(string caption)
@@ -460,7 +460,7 @@ namespace TellaVio.TimerSwitchOff
             if (File.Exists(mediaFile))
             {
                 Default(caption);
-                HistrorySet(caption);
+                HistorySet(caption);
                 mediaPlayer.Play(mediaFile);
             }
             else Computer_MessageShow(t("File not found tunes!!!") + mediaFile.Split(new string[] { "\\" }, StringSplitOptions.None).Last());
@@ -469,7 +469,7 @@ namespace TellaVio.TimerSwitchOff
         {
             if (FileList == null || FileList.Count() == 0) { return; };
             Default(t("Delete") + ": " + message);
-            HistrorySet(caption);
+            HistorySet(caption);
             FileList.ToList().ForEach((f) =>
                     {
                         if (File.Exists(f))
@@ -497,7 +497,7 @@ namespace TellaVio.TimerSwitchOff
             if (!Directory.Exists(DirectoryPath)) return;
 
             Default(t("Move") + ": " + message);
-            HistrorySet(caption);
+            HistorySet(caption);
             FileList.ToList().ForEach((f) =>
                     {
                         if (File.Exists(f))
@@ -528,7 +528,7 @@ namespace TellaVio.TimerSwitchOff
             if (!Directory.Exists(DirectoryPath)) return;
 
             Default(t("Copy") + ": " + message);
-            HistrorySet(caption);
+            HistorySet(caption);
             FileList.ToList().ForEach((f) =>
             {
                 if (File.Exists(f))
@@ -577,7 +577,7 @@ namespace TellaVio.TimerSwitchOff
         {
             Default(caption + " " + message);
             message = TimeSpanMessageLog.ToString();
-            HistrorySet(caption);
+            HistorySet(caption);
             Console.Beep();
             Console.Beep();
             Console.Beep();
@@ -588,7 +588,7 @@ namespace TellaVio.TimerSwitchOff
         {
             try
             {
-                HistrorySet(caption);
+                HistorySet(caption);
                 Default(caption);
                 if (string.IsNullOrWhiteSpace(message)) Get_MessageBox(caption, new TimeSpan(0));
                 System.Diagnostics.Process.Start("cmd.exe", "/c " + message);
@@ -599,7 +599,7 @@ namespace TellaVio.TimerSwitchOff
         {
             try
             {
-                HistrorySet(caption);
+                HistorySet(caption);
                 Default(caption);
                 if (!File.Exists(program_path)) Get_OpenProgram(caption, new TimeSpan(0));
                 System.Diagnostics.Process.Start(program_path);
@@ -621,16 +621,16 @@ namespace TellaVio.TimerSwitchOff
             {
                 if (string.IsNullOrWhiteSpace(HistoryPath))
                 {
-                    autorun.HystoryValue(true);
-                    HistoryPath = autorun.HystoryValue();
+                    autorun.HistoryValue(true);
+                    HistoryPath = autorun.HistoryValue();
                     message = string.IsNullOrWhiteSpace(HistoryPath) ? Environment.CurrentDirectory : HistoryPath;
                     Default(t("History") + ": " + t("On"));
 
                 }
                 else
                 {
-                    autorun.HystoryValue(false);
-                    HistoryPath = autorun.HystoryValue();
+                    autorun.HistoryValue(false);
+                    HistoryPath = autorun.HistoryValue();
                     message = string.IsNullOrWhiteSpace(HistoryPath) ? Environment.CurrentDirectory : HistoryPath;
                     Default(t("History") + ": " + t("Off"));
                 }
@@ -642,7 +642,7 @@ namespace TellaVio.TimerSwitchOff
             try
             {
                 Default(caption);
-                HistrorySet(caption);
+                HistorySet(caption);
                 if (program_close.CloseMainWindow())
                 {
                     Default(caption + " " + message + " " + Out_time + " ");
@@ -661,7 +661,7 @@ namespace TellaVio.TimerSwitchOff
             text_tooltip = message;
             systray.ShowBalloonTip(50000, caption, text_tooltip, tipIcon);
         }
-        void HistrorySet(string caption)
+        void HistorySet(string caption)
         {
             if (!string.IsNullOrWhiteSpace(HistoryPath))
             {

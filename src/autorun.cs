@@ -50,7 +50,7 @@ namespace TellaVio.TimerSwitchOff
         /// erases it. Every exception yields an empty string. For a plain read the result of
         /// GetValue is returned as is, so nothing stored gives null.
         /// </summary>
-        public static string HystoryValue(bool? pathOn = null)
+        public static string HistoryValue(bool? pathOn = null)
         {
             string path = Environment.CurrentDirectory;
 

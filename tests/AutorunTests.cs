@@ -8,7 +8,7 @@ namespace TimerSwitchOff.Tests
     public class AutorunTests
     {
         private const string RunKey = "Software\\Microsoft\\Windows\\CurrentVersion\\Run\\";
-        private const string HistoryValue = "Software\\TellaVio.TimerSwitchOff\\";
+        private const string HistoryName = "Software\\TellaVio.TimerSwitchOff\\";
 
         private static object StartupValue()
         {
@@ -37,20 +37,20 @@ namespace TimerSwitchOff.Tests
         [Fact]
         public void HistoryFolderIsReadBackAndHistoryOffErasesIt()
         {
-            object before = Registry.CurrentUser.GetValue(HistoryValue);
+            object before = Registry.CurrentUser.GetValue(HistoryName);
             string folder = System.IO.Path.GetTempPath();
             try
             {
-                Registry.CurrentUser.SetValue(HistoryValue, folder, RegistryValueKind.ExpandString);
-                Assert.Equal(folder, autorun.HystoryValue());
+                Registry.CurrentUser.SetValue(HistoryName, folder, RegistryValueKind.ExpandString);
+                Assert.Equal(folder, autorun.HistoryValue());
 
-                Assert.Equal("", autorun.HystoryValue(false));
-                Assert.Null(autorun.HystoryValue());
-                Assert.Equal("", autorun.HystoryValue(false));
+                Assert.Equal("", autorun.HistoryValue(false));
+                Assert.Null(autorun.HistoryValue());
+                Assert.Equal("", autorun.HistoryValue(false));
             }
             finally
             {
-                if (before != null) Registry.CurrentUser.SetValue(HistoryValue, before, RegistryValueKind.ExpandString);
+                if (before != null) Registry.CurrentUser.SetValue(HistoryName, before, RegistryValueKind.ExpandString);
             }
         }
     }
