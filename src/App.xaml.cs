@@ -209,13 +209,13 @@ namespace TellaVio.TimerSwitchOff
                     mi.Add(menuItem(t("Move"), time_interval, Computer_FileMove, true, default_set));
                     mi.Add(menuItem(t("Delete"), time_interval, Computer_FileDelete, true, default_set));
                     mi.Add(new System.Windows.Forms.MenuItem("-"));
-                    mi.Add(menuItem(t("Log off"), time_interval, Computer_ExitSystems, true, default_set));
-                    mi.Add(menuItem(t("Lock"), time_interval, Computer_ExitBlocking, false, default_set));
+                    mi.Add(menuItem(t("Log off"), time_interval, Computer_LogOff, true, default_set));
+                    mi.Add(menuItem(t("Lock"), time_interval, Computer_Lock, false, default_set));
                     mi.Add(new System.Windows.Forms.MenuItem("-"));
                     mi.Add(menuItem(t("Restart"), time_interval, Computer_Restart, true, default_set));
                     mi.Add(new System.Windows.Forms.MenuItem("-"));
-                    mi.Add(menuItem(t("Hibernate"), time_interval, Computer_GyperOff, true, default_set));
-                    mi.Add(menuItem(t("Sleep"), time_interval, Computer_Stop, true, default_set));
+                    mi.Add(menuItem(t("Hibernate"), time_interval, Computer_Hibernate, true, default_set));
+                    mi.Add(menuItem(t("Sleep"), time_interval, Computer_Sleep, true, default_set));
                     mi.Add(new System.Windows.Forms.MenuItem("-"));
                     mi.Add(menuItem(t("Shut down"), time_interval, Computer_SwitchOff, true, default_set));
                 }
@@ -420,19 +420,19 @@ namespace TellaVio.TimerSwitchOff
             HistorySet(caption);
             WindowsController.ExitWindows(RestartOptions.ShutDown, true);
         }
-        void Computer_Stop(string caption)
+        void Computer_Sleep(string caption)
         {
             HistorySet(caption);
             Default(caption);
             WindowsController.ExitWindows(RestartOptions.Suspend, true);
         }
-        void Computer_ExitSystems(string caption)
+        void Computer_LogOff(string caption)
         {
             HistorySet(caption);
             Default(caption);
             WindowsController.ExitWindows(RestartOptions.LogOff, true);
         }
-        void Computer_ExitBlocking(string caption)
+        void Computer_Lock(string caption)
         {
             HistorySet(caption);
             Default(caption);
@@ -443,7 +443,7 @@ namespace TellaVio.TimerSwitchOff
             Default(caption);
             WindowsController.ExitWindows(RestartOptions.Reboot, true);
         }
-        void Computer_GyperOff(string caption)
+        void Computer_Hibernate(string caption)
         {
             HistorySet(caption);
             Default(caption);
