@@ -15,7 +15,7 @@ namespace TellaVio.TimerSwitchOff
     {
         public NotifyIcon systray = new NotifyIcon();
         public System.Timers.Timer ter;
-        public System.Windows.Forms.Timer terF;
+        public System.Windows.Forms.Timer indicatorTimer;
         public System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
         public Stopwatch stopwatch = new Stopwatch();
         public String second = t("sek");
@@ -79,18 +79,18 @@ namespace TellaVio.TimerSwitchOff
             win.IsVisibleChanged += (s, e) =>
             {
                 if (win.Visibility != System.Windows.Visibility.Visible) return;
-                terF?.Dispose();
-                terF = new System.Windows.Forms.Timer();
-                terF.Interval = 1000;
-                terF.Enabled = true;
-                terF.Tick += (a, e1) =>
+                indicatorTimer?.Dispose();
+                indicatorTimer = new System.Windows.Forms.Timer();
+                indicatorTimer.Interval = 1000;
+                indicatorTimer.Enabled = true;
+                indicatorTimer.Tick += (a, e1) =>
                 {
                     if (win == null) return;
                     win.message = Out_time_s + " " + current_event + (action_default != Computer_BeepPlay ? ": " + text_tooltip : "");
                     win.text.Content = win.message;
-                    terF.Start();
+                    indicatorTimer.Start();
                 };
-                terF.Start();
+                indicatorTimer.Start();
             };
 
             win.Visibility = System.Windows.Visibility.Hidden;
