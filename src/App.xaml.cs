@@ -552,14 +552,14 @@ namespace TellaVio.TimerSwitchOff
                 }
             });
         }
-        void perebor_updates(string begin_dir, string end_dir)
+        void CopyDirOverwrite(string begin_dir, string end_dir)
         {
             DirectoryInfo dip = new DirectoryInfo(begin_dir);
             foreach (DirectoryInfo dir in dip.GetDirectories())
             {
                 if (!Directory.Exists(end_dir + "\\" + dir.Name))
                     Directory.CreateDirectory(end_dir + "\\" + dir.Name);
-                perebor_updates(dir.FullName, end_dir + "\\" + dir.Name);
+                CopyDirOverwrite(dir.FullName, end_dir + "\\" + dir.Name);
             }
             foreach (string file in Directory.GetFiles(begin_dir))
             {

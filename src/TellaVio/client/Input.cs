@@ -156,12 +156,12 @@ namespace TellaVio.client
         /// being replaced on any close. The items are shown all at once in a single-selection list
         /// inside a resizable window.
         /// </summary>
-        public static DialogResult InputListBox(string title, string promptText, List<object> combobox_objects, ref object value, string DisplayMember = "")
+        public static DialogResult InputListBox(string title, string promptText, List<object> listbox_objects, ref object value, string DisplayMember = "")
         {
             Form form = new Form();
             Label label = new Label();
 
-            if (combobox_objects == null || combobox_objects.Count == 0)
+            if (listbox_objects == null || listbox_objects.Count == 0)
             {
                 form.DialogResult = DialogResult.Cancel;
                 form.Close();
@@ -176,7 +176,7 @@ namespace TellaVio.client
             Button buttonCancel = new Button() { FlatStyle = FlatStyle.Popup };
 
 
-            listbox.DataSource = combobox_objects;
+            listbox.DataSource = listbox_objects;
 
             if (DisplayMember != "")
             {
